@@ -513,7 +513,8 @@ namespace dotted
 				STG_9,
 				STG_10 };
 	
-			// Same seed every run, so the title animation repeats until Play reseeds.
+			// Seeded from the load time by frmMain, so the title animation differs from run to run
+			// until Play reseeds.
 			rnRnd = new Random(_iRndSeed);
 		}
 
@@ -655,9 +656,9 @@ namespace dotted
                 for (int iX = 0; iX < clsUtil.VIW_W; iX++)
                 {
                     // Copies each field row from the one below, leaving the bottom field row
-                    // (screen row VIW_H) to be refilled; the top field row is overwritten first
-                    // and lost.
-                    for (int iY = 1; iY < clsUtil.VIW_H - 1; iY++)
+                    // (screen row VIW_H) to be refilled; the top field row (screen row 1) is
+                    // overwritten first and lost.
+                    for (int iY = 0; iY < clsUtil.VIW_H - 1; iY++)
                     {
                         iDx = (iY + 1) * clsUtil.SCR_W + (iX + 1);
                         iBx = (iY + 1 + 1) * clsUtil.SCR_W + (iX + 1);
@@ -885,6 +886,8 @@ namespace dotted
 		/// </summary>
 		private void GameOver()
 		{
+			// A higher score becomes the hi-score for the rest of the run
+			if (_iScore > _iHiScore) _iHiScore = _iScore;
 			clsUtil.FillScreen(0, 0, clsUtil.SCR_W, clsUtil.SCR_H, 0, _iScrBox);
 			clsUtil.ClearSprite(_spObj);
 			clsUtil.SetSprite(_spObj, 0, 0, 0, TM_GAMEOVER);

@@ -6,6 +6,9 @@ namespace dotted
 {
     public partial class frmMain : Form
     {
+		private clsLogic _logic = new clsLogic();	// Game Logic
+		private int _iKeyHold;						// Keys held now (clsUtil.KEYST_*)
+
 		/// <summary>
 		/// constructor
 		/// </summary>
@@ -22,13 +25,14 @@ namespace dotted
         private void frmMain_Load(object sender, EventArgs e)
         {
             // Initialize Window ClientSize
-            this.ClientSize = new Size(320, 320);
+            // Screen box, and the score lines at x = 448
+            this.ClientSize = new Size(640, clsUtil.SCR_H * 32);
             
+			// Assign random number seed to Create a random
+			_logic._iRndSeed = DateTime.Now.Millisecond;
+
 			// Game Initialize
 			_logic.Init();
-
-			// Assign random number seed to Create a random
-			_iRndSeed = DateTime.Now.Millisecond;
         }
 
 		/// <summary>
@@ -67,16 +71,35 @@ namespace dotted
 			//dim graphics
 			Graphics g = e.Graphics;
 
-			for( int idY = 0 ; idY < 12 ; idY ++ )
+			for( int idY = 0 ; idY < clsUtil.SCR_H ; idY ++ )
 			{
-				for( int idX = 0 ; idX < 10 ; idX ++ )
+				for( int idX = 0 ; idX < clsUtil.SCR_W ; idX ++ )
 				{
-					// The grid is read with a row stride of 12 to match SCR_W, drawing the
-					// leftmost 10 columns of the top 12 rows in 32-pixel squares.
-					if (_logic._iScrBox[idY * 12 + idX] > 0)
+					// Draws the whole screen box, SCR_W x SCR_H cells, in 32-pixel squares.
+					if (_logic._iScrBox[idY * clsUtil.SCR_W + idX] > 0)
 						g.FillRectangle(Brushes.Black, idX * 32, idY * 32, 32, 32);
 					else
 						g.FillRectangle(Brushes.White, idX * 32, idY * 32, 32, 32);
+				}
+			}
+
+			// Sprites: the '1' cells of each visible pattern, cut at the screen box
+			foreach (clsSprite sp in _logic._spObj)
+			{
+				if (sp == null || !sp.bVisible) continue;
+				int iTy = sp.iY;
+				foreach (string strLine in sp.strPattern.Split('\n'))
+				{
+					if (strLine.Length == 0 || strLine[0] == '\r') continue;
+					int iTx = sp.iX;
+					foreach (char c in strLine)
+					{
+						if (c < '0' || c > '9') continue;
+						if (c == '1' && iTx >= 0 && iTx < clsUtil.SCR_W && iTy >= 0 && iTy < clsUtil.SCR_H)
+							g.FillRectangle(Brushes.Black, iTx * 32, iTy * 32, 32, 32);
+						iTx++;
+					}
+					iTy++;
 				}
 			}
 
@@ -86,5 +109,40 @@ namespace dotted
 		    g.DrawString( "Blocks: " + _logic._iFallBlockNum , new Font( this.Font , FontStyle.Bold ) , Brushes.Black , 32*14 , 96 );
 		    g.DrawString( "Passed: " + _logic._iGameCounter , new Font( this.Font , FontStyle.Bold ) , Brushes.Black , 32*14 , 128 );
         }
+
+		/// <summary>
+		/// Key flag of a key code
+		/// </summary>
+		private static int KeyFlag(Keys key)
+		{
+			switch (key)
+			{
+				case Keys.Right: return clsUtil.KEYST_RIGHT;
+				case Keys.Left: return clsUtil.KEYST_LEFT;
+				case Keys.Up: return clsUtil.KEYST_UP;
+				case Keys.Down: return clsUtil.KEYST_DOWN;
+				case Keys.Z: return clsUtil.KEYST_ACT1;
+				case Keys.X: return clsUtil.KEYST_ACT2;
+			}
+			return 0;
+		}
+
+		private void frmMain_KeyDown(object sender, KeyEventArgs e)
+		{
+			_iKeyHold |= KeyFlag(e.KeyCode);
+		}
+
+		private void frmMain_KeyUp(object sender, KeyEventArgs e)
+		{
+			_iKeyHold &= ~KeyFlag(e.KeyCode);
+		}
+
+		/// <summary>
+		/// Keys held at this tick
+		/// </summary>
+		private int ClsInKey()
+		{
+			return _iKeyHold;
+		}
     }
 }
