@@ -103,11 +103,14 @@ namespace dotted
 				}
 			}
 
-		    //Dispaly score
-		    g.DrawString( "Score:" + _logic._iScore , new Font( this.Font , FontStyle.Bold ) , Brushes.Black , 32*14 , 32 );
-		    g.DrawString( "Hi-Score:" + _logic._iHiScore , new Font( this.Font , FontStyle.Bold ) , Brushes.Black , 32*14 , 64 );
-		    g.DrawString( "Blocks: " + _logic._iFallBlockNum , new Font( this.Font , FontStyle.Bold ) , Brushes.Black , 32*14 , 96 );
-		    g.DrawString( "Passed: " + _logic._iGameCounter , new Font( this.Font , FontStyle.Bold ) , Brushes.Black , 32*14 , 128 );
+		    //Dispaly score, in one bold font freed after the paint
+		    using( Font fntScore = new Font( this.Font , FontStyle.Bold ) )
+		    {
+			    g.DrawString( "Score:" + _logic._iScore , fntScore , Brushes.Black , 32*14 , 32 );
+			    g.DrawString( "Hi-Score:" + _logic._iHiScore , fntScore , Brushes.Black , 32*14 , 64 );
+			    g.DrawString( "Blocks: " + _logic._iFallBlockNum , fntScore , Brushes.Black , 32*14 , 96 );
+			    g.DrawString( "Passed: " + _logic._iGameCounter , fntScore , Brushes.Black , 32*14 , 128 );
+		    }
         }
 
 		/// <summary>
