@@ -434,7 +434,7 @@ namespace dotted
 
  		public int _iSystemWait;			// System Wait Counter(Screen Update Pause)
 		public int _iFrameCounter;			// Frame Counter
-		public int _iScondCounter;			// Second Counter
+		public int _iSecondCounter;			// Second Counter
 
 		public int[] _iScrBox;				// ScreenBox
 											// 0 : no block
@@ -451,7 +451,7 @@ namespace dotted
 		public bool _bBottomUp;				// Play Scene Boittom Up Flag
 		public int _iBottomUpCount;			// Play Scene Boittom Up Counter
 		public int _iFallBlockID;			// Play Scene Y Block ID
-		public int _iFallBlockRotete;		// Play Scene Y Block Rotation ID
+		public int _iFallBlockRotate;		// Play Scene Y Block Rotation ID
 		public Random rnRnd;
 
 		public int _iRndSeed = 1;
@@ -481,7 +481,7 @@ namespace dotted
 			_iScrBox = new int[12 * 22];
 			_iSystemWait = 0;
 			_iFrameCounter = 0;
-			_iScondCounter = 0;
+			_iSecondCounter = 0;
 
 			_iScore = 0;
 			_iHiScore = 10000;
@@ -639,11 +639,11 @@ namespace dotted
 			_iX = clsUtil.VIW_W / 2;
             _iY = 1;
 			_iFallBlockID = rnRnd.Next(BLKS.Length);
-			_iFallBlockRotete = rnRnd.Next(4);
+			_iFallBlockRotate = rnRnd.Next(4);
 			// The first step after spawning waits half the base period: base 100 gives 100/10*5 =
 			// 50 ticks, while later steps use base/10 = 10 ticks.
 			_iFallCounter = _iFallCounterBase / 10 * 5;
-			clsUtil.SetSprite(_spObj, 0, _iX, _iY, BLKS[_iFallBlockID][_iFallBlockRotete]);
+			clsUtil.SetSprite(_spObj, 0, _iX, _iY, BLKS[_iFallBlockID][_iFallBlockRotate]);
 
 			_iFallBlockNum++;
 			// Every eighth spawned piece forces one rubble row; the pressed-button trigger in
@@ -703,7 +703,7 @@ namespace dotted
 				}
 			}
 			
-			int iRotate = _iFallBlockRotete;
+			int iRotate = _iFallBlockRotate;
 			if (((_iKeyStatus & clsUtil.KEYST_UP) == clsUtil.KEYST_UP) || ((_iKeyStatus & clsUtil.KEYST_ACT2) == clsUtil.KEYST_ACT2))
 				iRotate = (iRotate + 1) & 3;
 			if ((_iKeyStatus & clsUtil.KEYST_ACT1) == clsUtil.KEYST_ACT1)
@@ -727,7 +727,7 @@ namespace dotted
 			{
 				_iX = iX;
 				_iY = iY;
-				_iFallBlockRotete = iRotate;
+				_iFallBlockRotate = iRotate;
 				_spObj[0].strPattern = BLKS[_iFallBlockID][iRotate];
 			}
 

@@ -77,8 +77,8 @@ namespace dotted
 		/// <param name="strPattern">String-Pattern</param>
 		/// <param name="iCode">Block ID</param>
 		/// <param name="iScrBox">Target ScreenBox</param>
-		/// <param name="bTrance">Trance Flag</param>
-		public static void SetBlocks(int iX, int iY, string strPattern, int iCode, int[] iScrBox, bool bTrance )
+		/// <param name="bTransparent">Transparent Flag</param>
+		public static void SetBlocks(int iX, int iY, string strPattern, int iCode, int[] iScrBox, bool bTransparent )
 		{
 			int iTx = iX;
 			int iTy = iY;
@@ -104,7 +104,7 @@ namespace dotted
                         {
                             if (strChar[0] != '0') 
 								iScrBox[iInd] = iCode;
-                            else if (!bTrance) 
+                            else if (!bTransparent) 
 								iScrBox[iInd] = 0;
                             iTx += 1;
                         }

@@ -57,7 +57,7 @@ namespace dotted
 
 			// Everytime 16 tick = Is billed as 1Second
 			if((_logic._iFrameCounter & 15) == 0)
-				_logic._iScondCounter++;
+				_logic._iSecondCounter++;
 
 			_logic.SceneSwitch();
 			Refresh();

@@ -35,7 +35,7 @@ namespace dotted.Tests
 			clsLogic logic = StartGame();
 			clsUtil.FillScreen(1, 1, clsUtil.VIW_W, clsUtil.VIW_H, 0, logic._iScrBox);
 			logic._iFallBlockID = iBlockID;
-			logic._iFallBlockRotete = iRotate;
+			logic._iFallBlockRotate = iRotate;
 			logic._iX = iX;
 			logic._iY = iY;
 			logic._spObj[0].strPattern = logic.BLKS[iBlockID][iRotate];
@@ -63,7 +63,7 @@ namespace dotted.Tests
 				return iStage.SequenceEqual(logic._iScrBox);
 			});
 			Assert.True(logic._spObj[0].bVisible);
-			Assert.Equal(logic.BLKS[logic._iFallBlockID][logic._iFallBlockRotete], logic._spObj[0].strPattern);
+			Assert.Equal(logic.BLKS[logic._iFallBlockID][logic._iFallBlockRotate], logic._spObj[0].strPattern);
 			Assert.Equal(new[] { clsUtil.VIW_W / 2, 1 }, new[] { logic._spObj[0].iX, logic._spObj[0].iY });
 		}
 
@@ -76,9 +76,9 @@ namespace dotted.Tests
 			Tick(logic, clsUtil.KEYST_RIGHT);
 			Assert.Equal(5, logic._spObj[0].iX);
 			Tick(logic, clsUtil.KEYST_UP);
-			Assert.Equal(1, logic._iFallBlockRotete);
+			Assert.Equal(1, logic._iFallBlockRotate);
 			Tick(logic, clsUtil.KEYST_ACT1);
-			Assert.Equal(0, logic._iFallBlockRotete);
+			Assert.Equal(0, logic._iFallBlockRotate);
 			Assert.Equal(logic.BLK_5[0], logic._spObj[0].strPattern);
 
 			for (int i = 0; i < 10; i++) Tick(logic, clsUtil.KEYST_LEFT);
@@ -86,7 +86,7 @@ namespace dotted.Tests
 
 			// Rotating to the flat form here would overlap the wall: move and turn are refused
 			Tick(logic, clsUtil.KEYST_LEFT | clsUtil.KEYST_UP);
-			Assert.Equal(new[] { 0, 0 }, new[] { logic._iX, logic._iFallBlockRotete });
+			Assert.Equal(new[] { 0, 0 }, new[] { logic._iX, logic._iFallBlockRotate });
 			Assert.Equal(5, logic._spObj[0].iY);
 		}
 
