@@ -43,7 +43,7 @@ namespace dotted
         private void tmrSec_Tick(object sender, EventArgs e)
         {
 			//Each tick events Through the process
-			_logic._iKeyStatus = ClsInKey();
+			_logic._iKeyStatus = GetKeyStatus();
 
 			// While a wait is pending, no frame is counted, no scene runs and no repaint is
 			// requested.
@@ -143,7 +143,7 @@ namespace dotted
 		/// <summary>
 		/// Keys held at this tick
 		/// </summary>
-		private int ClsInKey()
+		private int GetKeyStatus()
 		{
 			return _iKeyHold;
 		}
