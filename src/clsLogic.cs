@@ -478,7 +478,7 @@ namespace dotted
 		public void Init()
 		{
 			// One int per screen cell including the one-cell border: (10+2) x (20+2) = 264.
-			_iScrBox = new int[12 * 22];
+			_iScrBox = new int[clsUtil.SCR_W * clsUtil.SCR_H];
 			_iSystemWait = 0;
 			_iFrameCounter = 0;
 			_iSecondCounter = 0;
@@ -577,7 +577,7 @@ namespace dotted
 			clsUtil.ClearSprite(_spObj);
 			for (int iC = 0; iC < 5; iC++)
 			{
-				clsUtil.SetSprite(_spObj, iC, iC * 2, rnRnd.Next(20), BLKS[rnRnd.Next(BLKS.Length)][rnRnd.Next(4)]);
+				clsUtil.SetSprite(_spObj, iC, iC * 2, rnRnd.Next(clsUtil.VIW_H), BLKS[rnRnd.Next(BLKS.Length)][rnRnd.Next(4)]);
 			}
 			_eSceneNo = Scene.TITLE_LOOP;
 		}
@@ -597,7 +597,7 @@ namespace dotted
 				if (_spObj[iC].bVisible)
 				{
 					_spObj[iC].iY += 1;
-					if (_spObj[iC].iY > 22)
+					if (_spObj[iC].iY > clsUtil.SCR_H)
 					{
 						_spObj[iC].iY = 0;
 						_spObj[iC].strPattern = BLKS[rnRnd.Next(BLKS.Length)][rnRnd.Next(4)];
@@ -845,7 +845,7 @@ namespace dotted
             {
                 // Holds the column shifted down by one: index i+1 keeps field row i, index 0 stays
                 // 0 to become the new top cell.
-                int[] iTempBlock = new int[21];
+                int[] iTempBlock = new int[clsUtil.VIW_H + 1];
                 for (int iY = 0; iY < clsUtil.VIW_H; iY++)
                 {
                     iInd = (iY + 1) * clsUtil.SCR_W + (iX + 1);
@@ -893,7 +893,7 @@ namespace dotted
 			clsUtil.SetSprite(_spObj, 0, 0, 0, TM_GAMEOVER);
 			for (int iC = 1; iC < 6; iC++)
 			{
-				clsUtil.SetSprite(_spObj, iC, iC * 2, rnRnd.Next(20), BLKS[rnRnd.Next(BLKS.Length)][rnRnd.Next(4)]);
+				clsUtil.SetSprite(_spObj, iC, iC * 2, rnRnd.Next(clsUtil.VIW_H), BLKS[rnRnd.Next(BLKS.Length)][rnRnd.Next(4)]);
 			}
 			_eSceneNo = Scene.GAMEOVER_LOOP;
 		}
@@ -917,7 +917,7 @@ namespace dotted
 					_spObj[iC].iY -= 1;
 					if (_spObj[iC].iY < 1)
 					{
-						_spObj[iC].iY = 22;
+						_spObj[iC].iY = clsUtil.SCR_H;
 						_spObj[iC].strPattern = BLKS[rnRnd.Next(BLKS.Length)][rnRnd.Next(4)];
 					}
 				}
