@@ -905,7 +905,7 @@ namespace dotted
 		{
 			// The frame counter masked to 0..127 maps to about 0..2π, so the text circles once
 			// every 128 frames.
-			double radian = ((3.141 / 64) * ((double)(_iFrameCounter & 127)));
+			double radian = (3.141 / 64) * (_iFrameCounter & 127);
 			// Radius 5 around (3, 7) in cell units.
 			_spObj[0].iX = (int)(Math.Cos(radian) * 5) + 3;
 			_spObj[0].iY = (int)(Math.Sin(radian) * 5) + 7;
