@@ -722,8 +722,7 @@ namespace dotted
 
 			// Move and rotation are tried together and rejected as a whole if any cell overlaps;
 			// the border cells set to 1 in Play act as walls.
-			int iClash = clsUtil.CheckClashBlocks(iX, iY, BLKS[_iFallBlockID][iRotate], _iScrBox);
-			if (iClash == 0)
+			if (clsUtil.CheckClashBlocks(iX, iY, BLKS[_iFallBlockID][iRotate], _iScrBox) == 0)
 			{
 				_iX = iX;
 				_iY = iY;
